@@ -45,6 +45,12 @@ namespace RendavanRegistration
 		/// Coupon controls start hidden; setting eCouponUrl or CouponCode, or calling
 		/// ShowECouponControls, makes them visible.
 		/// </summary>
+		public PostRegistrationControlsPanel(Size panelSize)
+		{
+			base.Size = panelSize;
+			initializeControls();
+		}
+
 		private void initializeControls()
 		{
 			m_controlsGroupBox                                 = new GroupBox();

@@ -28,6 +28,15 @@ namespace RendavanRegistration
 			Notify = 1
 		}
 
+		/// <summary>
+		/// The values Use holds, as the constructors store them from ProductUseValues.
+		/// </summary>
+		public class ProductUse
+		{
+			public const int ProductUsePersonal = (int)ProductUseValues.Personal;
+			public const int ProductUseBusiness = (int)ProductUseValues.Business;
+		}
+
 		public enum RegistrationType : int 
 		{
 			Business = 1,
@@ -301,6 +310,7 @@ namespace RendavanRegistration
 			
 				provider.Key = k;
 				provider.Mode = CipherMode.CBC;
+				provider.IV = new byte[8];
 				provider.Padding = PaddingMode.PKCS7;
 
 				ICryptoTransform transform = provider.CreateEncryptor();
@@ -333,6 +343,7 @@ namespace RendavanRegistration
 
 				provider.Key = k;
 				provider.Mode = CipherMode.CBC;
+				provider.IV = new byte[8];
 				provider.Padding = PaddingMode.PKCS7;
 
 				ICryptoTransform transform = provider.CreateDecryptor();

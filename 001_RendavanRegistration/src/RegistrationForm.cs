@@ -28,6 +28,24 @@ namespace RendavanRegistration
 
 		public event DownloadECouponDelegate DownloadECoupon;
 
+		/// <summary>
+		/// The registration form filled with data saved earlier.
+		/// </summary>
+		public RegistrationForm(RegistrationData regData)
+			{
+			InitializeComponent();
+			initializeControls();
+			m_regData = regData;
+			fillRegistrationForm();
+			}
+
+		public RegistrationForm(bool downloadECouponOnly)
+			{
+			m_downloadECouponOnly = downloadECouponOnly;
+			InitializeComponent();
+			initializeControls();
+			}
+
 		// called after windows forms stuff has been instantiated
 		private void initializeControls()
 			{
@@ -47,7 +65,7 @@ namespace RendavanRegistration
 			this.Closing += new System.ComponentModel.CancelEventHandler(RegistrationForm_Closing);
 
 			// Both branches load the same icon; only the brand given to the banner differs.
-			if ( MachineInfo.GetMachineBrand() == MachineInfo.BrandType.Evritra )
+			if ( (MachineInfo.BrandType)MachineInfo.GetMachineBrand() == MachineInfo.BrandType.Evritra )
 				{
 				System.IO.Stream icon = ImageResources.ThinkAppIcon;
 				if (null != icon)

@@ -25,7 +25,7 @@ namespace RendavanRegistration
         /// Add and remove both lock this instance, so handlers can be attached or detached from
         /// different threads without losing an update to the delegate.
         /// </summary>
-        public event RendavanRegistration.ProductUseSelectionDelegate ProductUseSelectionChanged
+        public event ProductUseSelectionDelegate ProductUseSelectionChanged
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
@@ -37,6 +37,26 @@ namespace RendavanRegistration
             {
                 m_productUseSelectionChanged -= value;
             }
+        }
+        /// <summary>
+        /// The rows lie below the form's intro label, which covers the panel's top 55 px.
+        /// </summary>
+        public RegistrationInputControlsPanel(Size panelSize)
+        {
+            this.Size = panelSize;
+            m_productUseLabelLocation = new Point(40, 75);
+            m_productUseComboBoxLocation = new Point(150, 75);
+            m_usGovNoticeLabelLocation = new Point(150, 110);
+            m_usGovNoticeLabelSize = new Size(400, 80);
+            m_firstNameLabelLocation = new Point(40, 110);
+            m_firstNameTextBoxLocation = new Point(150, 110);
+            m_lastNameLabelLocation = new Point(40, 145);
+            m_lastNameTextBoxLocation = new Point(150, 145);
+            m_emailAddressLabelLocation = new Point(40, 180);
+            m_emailAddressTextBoxLocation = new Point(150, 180);
+            m_companyNameLabelLocation = new Point(40, 215);
+            m_companyNameTextBoxLocation = new Point(150, 215);
+            initializeControls();
         }
         private void initializeControls()
         {
@@ -513,11 +533,11 @@ namespace RendavanRegistration
         private System.Windows.Forms.Label m_emailAddressLabel;
         private System.Windows.Forms.Label m_companynameLabel;
         private System.Windows.Forms.Label m_usGovNoticeLabel;
-        private RendavanRegistration.ReadOnlyComboBox m_productUseComboBox;       
-        private RendavanRegistration.RegistrationInputTextBox m_firstNameTextBox;
-        private RendavanRegistration.RegistrationInputTextBox m_lastNameTextBox;
-        private RendavanRegistration.RegistrationInputTextBox m_emailAddressTextBox;
-        private RendavanRegistration.RegistrationInputTextBox m_companyNameTextBox;
+        private ReadOnlyComboBox m_productUseComboBox;       
+        private RegistrationInputTextBox m_firstNameTextBox;
+        private RegistrationInputTextBox m_lastNameTextBox;
+        private RegistrationInputTextBox m_emailAddressTextBox;
+        private RegistrationInputTextBox m_companyNameTextBox;
         private System.Drawing.Point m_productUseLabelLocation;
         private System.Drawing.Point m_productUseComboBoxLocation;
         private System.Drawing.Point m_usGovNoticeLabelLocation;
