@@ -128,8 +128,9 @@ namespace RendavanRegistration
             // cleared without touching the others.
             m_firstNameTextBoxErrorProvider = new System.Windows.Forms.ErrorProvider();
             m_firstNameTextBoxErrorProvider.SetIconAlignment(m_firstNameTextBox, System.Windows.Forms.ErrorIconAlignment.MiddleRight);
-            // A blink rate of zero keeps the error icon steady instead of flashing.
-            m_firstNameTextBoxErrorProvider.BlinkRate = 0;
+            // Never blinking keeps the error icon steady instead of flashing (a blink rate of zero,
+            // which means the same on Windows, throws under Mono).
+            m_firstNameTextBoxErrorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
             m_firstNameTextBoxErrorProvider.SetIconPadding(m_firstNameTextBox, 5);
             this.m_firstNameTextBox.Enter += new EventHandler(this.TextBox_Enter);
             
@@ -151,7 +152,7 @@ namespace RendavanRegistration
 
             m_lastNameTextBoxErrorProvider = new System.Windows.Forms.ErrorProvider();
             m_lastNameTextBoxErrorProvider.SetIconAlignment(m_lastNameTextBox, System.Windows.Forms.ErrorIconAlignment.MiddleRight);
-            m_lastNameTextBoxErrorProvider.BlinkRate = 0;
+            m_lastNameTextBoxErrorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
             m_lastNameTextBoxErrorProvider.SetIconPadding(m_lastNameTextBox, 5);
             this.m_lastNameTextBox.Enter += new EventHandler(this.TextBox_Enter);
 
@@ -173,7 +174,7 @@ namespace RendavanRegistration
 
             m_emailAddressTextBoxErrorProvider = new System.Windows.Forms.ErrorProvider();
             m_emailAddressTextBoxErrorProvider.SetIconAlignment(m_emailAddressTextBox, System.Windows.Forms.ErrorIconAlignment.MiddleRight);
-            m_emailAddressTextBoxErrorProvider.BlinkRate = 0;
+            m_emailAddressTextBoxErrorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
             m_emailAddressTextBoxErrorProvider.SetIconPadding(m_emailAddressTextBox, 5);
             this.m_emailAddressTextBox.Enter += new EventHandler(this.TextBox_Enter);
 
@@ -197,7 +198,7 @@ namespace RendavanRegistration
             m_companyNameTextBoxErrorProvider = new System.Windows.Forms.ErrorProvider();
             m_companyNameTextBoxErrorProvider.SetIconAlignment(m_companyNameTextBox, System.Windows.Forms.ErrorIconAlignment.MiddleRight);
             m_companyNameTextBoxErrorProvider.SetIconPadding(m_companyNameTextBox, 5);
-            m_companyNameTextBoxErrorProvider.BlinkRate = 0;
+            m_companyNameTextBoxErrorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
             this.m_companyNameTextBox.Enter += new EventHandler(this.TextBox_Enter);
 
             // No input fields are shown until a product use other than the first entry is chosen.
