@@ -3,7 +3,9 @@
 # through a copy of the mono binary named RendavanRegistration (so that the single-instance check
 # sees it), with the settings the code needs here (culture, PROCESSOR_ARCHITECTURE, backslash
 # paths, the sample WMI data) and the Mono registry kept under ~/.rendavan/registry between starts.
-# Under Xvfb when there is no display.
+# It points the program at the web server stand-in on this machine (host names in /etc/hosts,
+# baseRegUrl and eCouponBaseUrl in the registry) and starts that server when it is not running
+# (its log and registrations.txt in ~/.rendavan). Under Xvfb when there is no display.
 set -e
 root="$(cd "$(dirname "$0")/.." && pwd)"
 app="$root/001_RendavanRegistration/bin/Debug/net48"
@@ -17,6 +19,33 @@ mkdir -p "$HOME/Desktop"
 export LANG=en_US.UTF-8 PROCESSOR_ARCHITECTURE=${PROCESSOR_ARCHITECTURE:-AMD64} MONO_IOMAP=all
 export WMI_DATA=${WMI_DATA:-$root/stubs/System.Management/wmi-sample.xml}
 export MONO_REGISTRY_PATH=${MONO_REGISTRY_PATH:-$HOME/.rendavan/registry}
+
+# Host names of the registration and eCoupon servers -> this machine.
+if ! grep -q "www.evritra.com" /etc/hosts; then
+  echo "127.0.0.1 www.evritra.com registration.example shop.example" >> /etc/hosts
+fi
+# Registry settings that point the program at the server stand-in.
+python3 - "$MONO_REGISTRY_PATH/LocalMachine/software/evritra/registration/rendavan/values.xml" <<'PY'
+import os, sys, xml.etree.ElementTree as ET
+path = sys.argv[1]
+os.makedirs(os.path.dirname(path), exist_ok=True)
+root = ET.parse(path).getroot() if os.path.exists(path) else ET.Element("values")
+settings = {"baseRegUrl": "http://registration.example/cgi-bin/OOBEXPv2.cgi?",
+            "eCouponBaseUrl": "http://shop.example/ISS_Static/merchandising/ecoupon/"}
+for name, value in settings.items():
+    node = next((v for v in root.findall("value") if v.get("name") == name), None)
+    if node is None:
+        node = ET.SubElement(root, "value", name=name, type="string")
+    node.text = value
+ET.ElementTree(root).write(path)
+PY
+server="$root/stubs/RegistrationServer/bin/Debug/net48/RegistrationServer.exe"
+[ -f "$server" ] || dotnet build "$root/stubs/RegistrationServer/RegistrationServer.csproj" >/dev/null
+if ! pgrep -f RegistrationServer.exe >/dev/null; then
+  (cd "$HOME/.rendavan" && nohup mono "$server" > server.log 2>&1 &)
+  sleep 1
+fi
+
 cd "$app"
 if [ -z "$DISPLAY" ]; then
   exec xvfb-run -a -s "-screen 0 1024x768x24" "$runtime" RendavanRegistration.exe "$@"

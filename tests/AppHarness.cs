@@ -18,6 +18,10 @@ static class App
 {
 	public static readonly string Dir = Path.GetDirectoryName(typeof(RegistrationController).Assembly.Location);
 	public static readonly string Log = Path.Combine(Dir, "RendavanRegistrationLog.txt");
+	public const string RegistrationUrl = "http://registration.example/cgi-bin/OOBEXPv2.cgi?";
+	public static readonly string Coupons = Path.Combine(Path.GetTempPath(), "rendavan-coupons-" + Guid.NewGuid().ToString("N"));
+	public static readonly string Registrations = Path.Combine(Coupons, "registrations.txt");
+	public static System.Net.HttpListener Server;
 
 	static App()
 	{
@@ -27,6 +31,50 @@ static class App
 		Environment.CurrentDirectory = Dir;
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
 		Online(true);
+		// Every run here shares one process, where the program's unclosed responses would soon
+		// use up the two connections a host gets by default.
+		System.Net.ServicePointManager.DefaultConnectionLimit = 1000;
+		Directory.CreateDirectory(Coupons);
+		StartServer();
+		RegistryValues.BaseRegistrationUrl = RegistrationUrl;
+		RegistryValues.eCouponFileUrl = "http://shop.example" + RegistrationServer.ECouponPath;
+	}
+
+	public static void StartServer()
+	{
+		Server = RegistrationServer.Start("http://+:80/", Coupons, Registrations);
+	}
+
+	/// <summary>
+	/// Puts the sample eCoupon on the server, or takes it away.
+	/// </summary>
+	public static void Coupon(bool available)
+	{
+		string file = Path.Combine(Coupons, "eCoupon.en-US.txt");
+		if (available)
+			File.Copy(Path.Combine(Dir, "ecoupons", "eCoupon.en-US.txt"), file, true);
+		else
+			File.Delete(file);
+	}
+
+	public static string[] Recorded()
+	{
+		return File.Exists(Registrations) ? File.ReadAllLines(Registrations) : new string[0];
+	}
+
+	/// <summary>
+	/// Fills the form for the given use and clicks Register.
+	/// </summary>
+	public static bool Register(Form form, ProductUseValues use, string first, string last, string email, string company = null)
+	{
+		RegistrationInputControlsPanel panel = Field<RegistrationInputControlsPanel>(form, "m_inputControlsPanel");
+		panel.ProductUse = use;
+		panel.FirstName = first;
+		panel.LastName = last;
+		panel.EmailAddress = email;
+		if (company != null)
+			panel.CompName = company;
+		return Click(form, "m_actionButton");
 	}
 
 	/// <summary>
@@ -35,7 +83,7 @@ static class App
 	public static void Online(bool online)
 	{
 		string[] lines = File.ReadAllLines("/etc/hosts").Where(l => !l.Contains("www.evritra.com")).ToArray();
-		File.WriteAllLines("/etc/hosts", online ? lines.Concat(new[] { "127.0.0.1 www.evritra.com shop.example" }).ToArray() : lines);
+		File.WriteAllLines("/etc/hosts", online ? lines.Concat(new[] { "127.0.0.1 www.evritra.com registration.example shop.example" }).ToArray() : lines);
 	}
 
 	public static void State(int regStatus, int neverRegister = 0, int eCouponDownloaded = 0, int eCouponDelivered = 0)
@@ -90,7 +138,7 @@ static class App
 		});
 		thread.SetApartmentState(ApartmentState.STA);
 		thread.Start();
-		if (!thread.Join(120000))
+		if (!thread.Join(40000))
 			throw new TimeoutException("Stuck at step " + step);
 		if (failure != null)
 			throw new Exception("Failed at step " + step, failure);

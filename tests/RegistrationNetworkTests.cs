@@ -1,0 +1,176 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using RendavanRegistration;
+using Xunit;
+
+public class RegistrationNetworkTests
+{
+	private static PostRegistrationControlsPanel post(Form form)
+	{
+		return App.Field<PostRegistrationControlsPanel>(form, "m_postRegistrationControlsPanel");
+	}
+
+	private static bool showsCoupon(Form form)
+	{
+		return post(form).CouponCode == "Your Coupon Code is: REG10-4F7K-2Q9D";
+	}
+
+	[Fact]
+	public void RegisterSendsTheDataAndMachineFactsThenLaterStartsExit()
+	{
+		App.Coupon(false);
+		App.State(0);
+		App.Run(App.Main,
+			form => App.Register(form, ProductUseValues.Personal, "Ann", "Lee", "ann@example.com", "Typed Before"),
+			form => App.Status(form) == "Registration Successful" && App.Click(form, "m_cancelButton"));
+		Assert.StartsWith("FName=Ann&LName=Lee&EmailName=ann@example.com&CompanyName=&Model=2468A12&Serial=R8K4TX2&RegisterDate="
+			+ DateTime.Now.ToString("yyyyMMdd"), App.Recorded().Last());
+		Assert.EndsWith("&Edition=7_Professional&UseEmail=1&Q1=1&Source=RENDAVAN&LCIDDec=-1&Q4=4096MB&Q5=466GB&Q6=42T4911 SANYO 45N1001",
+			App.Recorded().Last());
+		Assert.Equal(1, RegistryValues.RegistrationStatus);
+		Assert.False(App.Run(App.Main));
+
+		App.State(0);
+		App.Run(App.Main,
+			form => App.Register(form, ProductUseValues.Business, "Bo", "Chan", "bo@acme.example", "Acme"),
+			form => App.Status(form) == "Registration Successful" && App.Click(form, "m_cancelButton"));
+		Assert.StartsWith("FName=Bo&LName=Chan&EmailName=bo@acme.example&CompanyName=Acme&", App.Recorded().Last());
+		Assert.Contains("&Q1=2&", App.Recorded().Last());
+	}
+
+	[Fact]
+	public void CouponIsShownAfterRegisteringItsCodeCopiedAndItsLinkOpened()
+	{
+		App.Coupon(true);
+		App.State(0);
+		File.Delete(App.Log);
+		App.Run(App.Main,
+			form => App.Register(form, ProductUseValues.Personal, "Ann", "Lee", "ann@example.com"),
+			form =>
+			{
+				if (!showsCoupon(form))
+					return false;
+				Assert.Equal("Thank you for registering. Save 10% on your next Evritra accessory with this eCoupon.", post(form).RegistrationMessage);
+				Assert.Equal("http://shop.example/redeem?offer=REG10", post(form).eCouponUrl);
+				App.Field<Button>(post(form), "m_copyCodeToClipBoardButton").PerformClick();
+				Assert.Equal("REG10-4F7K-2Q9D", Clipboard.GetText());
+				LinkLabel link = App.Field<LinkLabel>(post(form), "m_eCouponLinkLabel");
+				typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+				return true;
+			},
+			// No browser here: Process.Start of the coupon URL fails and the panel logs it.
+			form => File.ReadAllText(App.Log).Contains("PostRegistrationControlsPanel.cs RegisterUserData: Source = ")
+				&& App.Click(form, "m_cancelButton"));
+		Assert.Equal(1, RegistryValues.ECouponDeliveryStatus);
+	}
+
+	[Fact]
+	public void FailedRegistrationShowsFailedScreenAndTryAgainRegisters()
+	{
+		App.Coupon(false);
+		App.State(0);
+		RegistryValues.BaseRegistrationUrl = "http://registration.example/cgi-bin/missing.cgi?";
+		try
+		{
+			App.Run(App.Main,
+				form => App.Register(form, ProductUseValues.Personal, "Ann", "Lee", "ann@example.com"),
+				form =>
+				{
+					if (App.Status(form) != "Registration Failed")
+						return false;
+					Assert.Equal(0, RegistryValues.RegistrationStatus);
+					RegistryValues.BaseRegistrationUrl = App.RegistrationUrl;
+					return App.Click(form, "m_tryAgainButton");
+				},
+				form => App.Status(form) == "Registration Successful" && App.Click(form, "m_cancelButton"));
+		}
+		finally { RegistryValues.BaseRegistrationUrl = App.RegistrationUrl; }
+		Assert.Equal(1, RegistryValues.RegistrationStatus);
+	}
+
+	[Fact]
+	public void CancelWhileRegisteringReturnsToTheFilledForm()
+	{
+		App.Coupon(false);
+		App.State(0);
+		int recorded = App.Recorded().Length;
+		App.Run(App.Main,
+			form => App.Register(form, ProductUseValues.Personal, "Ann", "Lee", "ann@example.com"),
+			form => App.Field<Button>(form, "m_cancelButton").Text == "Cancel" && App.Click(form, "m_cancelButton"),
+			form =>
+			{
+				RegistrationInputControlsPanel panel = App.Field<RegistrationInputControlsPanel>(form, "m_inputControlsPanel");
+				if (!form.Controls.Contains(panel))
+					return false;
+				Assert.True(panel.Enabled);
+				Assert.Equal("Lee", panel.LastName);
+				Assert.Equal("ann@example.com", panel.EmailAddress);
+				Assert.Equal("Register", App.Field<Button>(form, "m_actionButton").Text);
+				System.Threading.Thread.Sleep(3500);
+				return App.Click(form, "m_cancelButton");
+			});
+		Assert.Equal(recorded, App.Recorded().Length);
+		Assert.Equal(0, RegistryValues.RegistrationStatus);
+	}
+
+	[Fact]
+	public void ConnectionLostWhileRegisteringWaitsThenOffersTryAgain()
+	{
+		App.Coupon(false);
+		App.State(0);
+		try
+		{
+			App.Run(App.Main,
+				form => App.Register(form, ProductUseValues.Personal, "Ann", "Lee", "ann@example.com"),
+				form =>
+				{
+					App.Server.Stop();
+					return true;
+				},
+				form =>
+				{
+					Button tryAgain = App.Field<Button>(form, "m_tryAgainButton");
+					if (App.Status(form) != "No Internet connection")
+						return false;
+					Assert.Equal("Waiting", tryAgain.Text);
+					Assert.False(tryAgain.Enabled);
+					App.StartServer();
+					return true;
+				},
+				form => App.Field<Button>(form, "m_tryAgainButton").Enabled
+					&& App.Status(form) == "Internet connection available" && App.Click(form, "m_cancelButton"));
+		}
+		finally { if (!App.Server.IsListening) App.StartServer(); }
+		Assert.Equal(0, RegistryValues.RegistrationStatus);
+	}
+
+	[Fact]
+	public void DeliverCouponOnlyShowsTheCouponOrThatItIsUnavailable()
+	{
+		App.Coupon(true);
+		App.State(1, eCouponDownloaded: 1);
+		App.Run(App.Main, form => showsCoupon(form) && App.Click(form, "m_cancelButton"));
+		Assert.Equal(1, RegistryValues.ECouponDeliveryStatus);
+
+		App.Coupon(false);
+		App.State(1, eCouponDownloaded: 1);
+		App.Run(App.Main, form => App.Status(form) == "Your eCoupon is unavailable." && App.Click(form, "m_cancelButton"));
+		Assert.Equal(0, RegistryValues.ECouponDeliveryStatus);
+	}
+
+	[Fact]
+	public void DownloaderReportsFailureForAMissingFile()
+	{
+		HttpDownloadCompleteEventArgs result = null;
+		HttpFileDownloader downloader = new HttpFileDownloader("http://shop.example" + RegistrationServer.ECouponPath + "none.txt",
+			Path.GetTempFileName());
+		downloader.FileDownloaded += args => result = args;
+		downloader.DownloadFile();
+		for (int i = 0; i < 100 && result == null; i++)
+			System.Threading.Thread.Sleep(100);
+		Assert.False(result.DownloadSuccessful);
+	}
+}
