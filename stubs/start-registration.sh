@@ -39,6 +39,7 @@ for name, value in settings.items():
     node.text = value
 ET.ElementTree(root).write(path)
 PY
+"$root/stubs/setup-printer.sh" >/dev/null
 server="$root/stubs/RegistrationServer/bin/Debug/net48/RegistrationServer.exe"
 [ -f "$server" ] || dotnet build "$root/stubs/RegistrationServer/RegistrationServer.csproj" >/dev/null
 if ! pgrep -f RegistrationServer.exe >/dev/null; then

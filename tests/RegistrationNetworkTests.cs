@@ -52,7 +52,7 @@ public class RegistrationNetworkTests
 			{
 				if (!showsCoupon(form))
 					return false;
-				Assert.Equal("Thank you for registering. Save 10% on your next Evritra accessory with this eCoupon.", post(form).RegistrationMessage);
+				Assert.Equal("Save 10% on your next Evritra accessory.", post(form).RegistrationMessage);
 				Assert.Equal("http://shop.example/redeem?offer=REG10", post(form).eCouponUrl);
 				App.Field<Button>(post(form), "m_copyCodeToClipBoardButton").PerformClick();
 				Assert.Equal("REG10-4F7K-2Q9D", Clipboard.GetText());

@@ -44,6 +44,9 @@ namespace RendavanRegistration
 			m_downloadECouponOnly = downloadECouponOnly;
 			InitializeComponent();
 			initializeControls();
+			// The eCoupon download can end before the form is shown; with the handle made here,
+			// the Notify methods see InvokeRequired on the worker thread and hand over to this one.
+			CreateHandle();
 			}
 
 		// called after windows forms stuff has been instantiated
