@@ -25,13 +25,15 @@ if ! grep -q "www.evritra.com" /etc/hosts; then
   echo "127.0.0.1 www.evritra.com registration.example shop.example" >> /etc/hosts
 fi
 # Registry settings that point the program at the server stand-in.
-python3 - "$MONO_REGISTRY_PATH/LocalMachine/software/evritra/registration/rendavan/values.xml" <<'PY'
+# REG_URL and ECOUPON_URL may name others (e.g. a path the server answers with 404).
+python3 - "$MONO_REGISTRY_PATH/LocalMachine/software/evritra/registration/rendavan/values.xml" \
+  "${REG_URL:-http://registration.example/cgi-bin/OOBEXPv2.cgi?}" \
+  "${ECOUPON_URL:-http://shop.example/ISS_Static/merchandising/ecoupon/}" <<'PY'
 import os, sys, xml.etree.ElementTree as ET
 path = sys.argv[1]
 os.makedirs(os.path.dirname(path), exist_ok=True)
 root = ET.parse(path).getroot() if os.path.exists(path) else ET.Element("values")
-settings = {"baseRegUrl": "http://registration.example/cgi-bin/OOBEXPv2.cgi?",
-            "eCouponBaseUrl": "http://shop.example/ISS_Static/merchandising/ecoupon/"}
+settings = {"baseRegUrl": sys.argv[2], "eCouponBaseUrl": sys.argv[3]}
 for name, value in settings.items():
     node = next((v for v in root.findall("value") if v.get("name") == name), None)
     if node is None:
