@@ -20,8 +20,11 @@ export LANG=en_US.UTF-8 PROCESSOR_ARCHITECTURE=${PROCESSOR_ARCHITECTURE:-AMD64} 
 export WMI_DATA=${WMI_DATA:-$root/stubs/System.Management/wmi-sample.xml}
 export MONO_REGISTRY_PATH=${MONO_REGISTRY_PATH:-$HOME/.rendavan/registry}
 
-# Host names of the registration and eCoupon servers -> this machine.
-if ! grep -q "www.evritra.com" /etc/hosts; then
+# Host names of the registration and eCoupon servers -> this machine (OFFLINE=1: unmapped).
+if [ -n "$OFFLINE" ]; then
+  hosts="$(grep -v "www.evritra.com" /etc/hosts)"
+  echo "$hosts" > /etc/hosts
+elif ! grep -q "www.evritra.com" /etc/hosts; then
   echo "127.0.0.1 www.evritra.com registration.example shop.example" >> /etc/hosts
 fi
 # Registry settings that point the program at the server stand-in.
