@@ -161,11 +161,11 @@ static class App
 		return true;
 	}
 
-	public static bool ClickLink(Form form, string linkName)
+	public static bool ClickLink(Control owner, string linkName)
 	{
-		LinkLabel link = Field<LinkLabel>(form, linkName);
+		LinkLabel link = Field<LinkLabel>(owner, linkName);
 		MethodInfo onClicked = typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance);
-		form.BeginInvoke(new MethodInvoker(() => onClicked.Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) })));
+		owner.BeginInvoke(new MethodInvoker(() => onClicked.Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) })));
 		return true;
 	}
 

@@ -56,10 +56,7 @@ public class RegistrationNetworkTests
 				Assert.Equal("http://shop.example/redeem?offer=REG10", post(form).eCouponUrl);
 				App.Field<Button>(post(form), "m_copyCodeToClipBoardButton").PerformClick();
 				Assert.Equal("REG10-4F7K-2Q9D", Clipboard.GetText());
-				LinkLabel link = App.Field<LinkLabel>(post(form), "m_eCouponLinkLabel");
-				typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-					.Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
-				return true;
+				return App.ClickLink(post(form), "m_eCouponLinkLabel");
 			},
 			// No browser here: Process.Start of the coupon URL fails and the panel logs it.
 			form => File.ReadAllText(App.Log).Contains("PostRegistrationControlsPanel.cs RegisterUserData: Source = ")
