@@ -4,8 +4,9 @@
 # sees it), with the settings the code needs here (culture, PROCESSOR_ARCHITECTURE, backslash
 # paths, the sample WMI data) and the Mono registry kept under ~/.rendavan/registry between starts.
 # It points the program at the web server stand-in on this machine (host names in /etc/hosts,
-# baseRegUrl and eCouponBaseUrl in the registry) and starts that server when it is not running
-# (its log and registrations.txt in ~/.rendavan). Under Xvfb when there is no display.
+# baseRegUrl and eCouponBaseUrl in the registry), seeds the sample machine's brand and locale in
+# the registry, and starts that server when it is not running (its log and registrations.txt in
+# ~/.rendavan). Under Xvfb when there is no display.
 set -e
 root="$(cd "$(dirname "$0")/.." && pwd)"
 app="$root/001_RendavanRegistration/bin/Debug/net48"
@@ -29,20 +30,23 @@ elif ! grep -q "www.evritra.com" /etc/hosts; then
 fi
 # Registry settings that point the program at the server stand-in.
 # REG_URL and ECOUPON_URL may name others (e.g. a path the server answers with 404).
-python3 - "$MONO_REGISTRY_PATH/LocalMachine/software/evritra/registration/rendavan/values.xml" \
+# Also the sample machine's own facts: its brand (HKLM, 1 = Evritra) and locale (HKCU, en-US).
+python3 - "$MONO_REGISTRY_PATH/LocalMachine/software/evritra" "$HOME/.mono/registry/CurrentUser" \
   "${REG_URL:-http://registration.example/cgi-bin/OOBEXPv2.cgi?}" \
   "${ECOUPON_URL:-http://shop.example/ISS_Static/merchandising/ecoupon/}" <<'PY'
 import os, sys, xml.etree.ElementTree as ET
-path = sys.argv[1]
-os.makedirs(os.path.dirname(path), exist_ok=True)
-root = ET.parse(path).getroot() if os.path.exists(path) else ET.Element("values")
-settings = {"baseRegUrl": sys.argv[2], "eCouponBaseUrl": sys.argv[3]}
-for name, value in settings.items():
-    node = next((v for v in root.findall("value") if v.get("name") == name), None)
-    if node is None:
-        node = ET.SubElement(root, "value", name=name, type="string")
-    node.text = value
-ET.ElementTree(root).write(path)
+def seed(path, settings):
+    os.makedirs(os.path.dirname(path), exist_ok=True)
+    root = ET.parse(path).getroot() if os.path.exists(path) else ET.Element("values")
+    for name, value in settings.items():
+        node = next((v for v in root.findall("value") if v.get("name") == name), None)
+        if node is None:
+            node = ET.SubElement(root, "value", name=name, type="string")
+        node.text = value
+    ET.ElementTree(root).write(path)
+seed(sys.argv[1] + "/registration/rendavan/values.xml", {"baseRegUrl": sys.argv[3], "eCouponBaseUrl": sys.argv[4]})
+seed(sys.argv[1] + "/machineinfo/values.xml", {"Brand": "1"})
+seed(sys.argv[2] + "/control panel/international/values.xml", {"locale": "00000409"})
 PY
 "$root/stubs/setup-printer.sh" >/dev/null
 server="$root/stubs/RegistrationServer/bin/Debug/net48/RegistrationServer.exe"

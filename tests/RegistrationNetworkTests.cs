@@ -22,12 +22,21 @@ public class RegistrationNetworkTests
 	{
 		App.Coupon(false);
 		App.State(0);
+		// The sample machine's own facts: an en-US locale and the Evritra brand.
+		using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Control Panel\\International"))
+			key.SetValue("locale", "00000409");
+		using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("Software\\Evritra\\MachineInfo"))
+			key.SetValue("Brand", "1");
 		App.Run(App.Main,
-			form => App.Register(form, ProductUseValues.Personal, "Ann", "Lee", "ann@example.com", "Typed Before"),
+			form =>
+			{
+				Assert.Equal(System.Drawing.Color.Navy, App.Field<Hudson2Banner>(form, "m_banner").BackColor);
+				return App.Register(form, ProductUseValues.Personal, "Ann", "Lee", "ann@example.com", "Typed Before");
+			},
 			form => App.Status(form) == "Registration Successful" && App.Click(form, "m_cancelButton"));
 		Assert.StartsWith("FName=Ann&LName=Lee&EmailName=ann@example.com&CompanyName=&Model=2468A12&Serial=R8K4TX2&RegisterDate="
 			+ DateTime.Now.ToString("yyyyMMdd"), App.Recorded().Last());
-		Assert.EndsWith("&Edition=7_Professional&UseEmail=1&Q1=1&Source=RENDAVAN&LCIDDec=-1&Q4=4096MB&Q5=466GB&Q6=42T4911 SANYO 45N1001",
+		Assert.EndsWith("&Edition=7_Professional&UseEmail=1&Q1=1&Source=RENDAVAN&LCIDDec=1033&Q4=4096MB&Q5=466GB&Q6=42T4911 SANYO 45N1001",
 			App.Recorded().Last());
 		Assert.Equal(1, RegistryValues.RegistrationStatus);
 		Assert.False(App.Run(App.Main));
