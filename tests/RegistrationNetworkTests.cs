@@ -34,18 +34,19 @@ public class RegistrationNetworkTests
 				return App.Register(form, ProductUseValues.Personal, "Ann", "Lee", "ann@example.com", "Typed Before");
 			},
 			form => App.Status(form) == "Registration Successful" && App.Click(form, "m_cancelButton"));
-		Assert.StartsWith("FName=Ann&LName=Lee&EmailName=ann@example.com&CompanyName=&Model=2468A12&Serial=R8K4TX2&RegisterDate="
+		Assert.StartsWith("FName=Ann&LName=Lee&EmailName=ann%40example.com&CompanyName=&Model=2468A12&Serial=R8K4TX2&RegisterDate="
 			+ DateTime.Now.ToString("yyyyMMdd"), App.Recorded().Last());
-		Assert.EndsWith("&Edition=7_Professional&UseEmail=1&Q1=1&Source=RENDAVAN&LCIDDec=1033&Q4=4096MB&Q5=466GB&Q6=42T4911 SANYO 45N1001",
+		Assert.EndsWith("&Edition=7_Professional&UseEmail=1&Q1=1&Source=RENDAVAN&LCIDDec=1033&Q4=4096MB&Q5=466GB&Q6=42T4911%20SANYO%2045N1001",
 			App.Recorded().Last());
 		Assert.Equal(1, RegistryValues.RegistrationStatus);
 		Assert.False(App.Run(App.Main));
 
 		App.State(0);
 		App.Run(App.Main,
-			form => App.Register(form, ProductUseValues.Business, "Bo", "Chan", "bo@acme.example", "Acme"),
+			form => App.Register(form, ProductUseValues.Business, "Bo", "Chan", "bo@acme.example", "Chan & Sons"),
 			form => App.Status(form) == "Registration Successful" && App.Click(form, "m_cancelButton"));
-		Assert.StartsWith("FName=Bo&LName=Chan&EmailName=bo@acme.example&CompanyName=Acme&", App.Recorded().Last());
+		// What the user typed stays in its own field.
+		Assert.StartsWith("FName=Bo&LName=Chan&EmailName=bo%40acme.example&CompanyName=Chan+%26+Sons&Model=", App.Recorded().Last());
 		Assert.Contains("&Q1=2&", App.Recorded().Last());
 	}
 
@@ -95,6 +96,35 @@ public class RegistrationNetworkTests
 		}
 		finally { RegistryValues.BaseRegistrationUrl = App.RegistrationUrl; }
 		Assert.Equal(1, RegistryValues.RegistrationStatus);
+
+		// A server that fails the first attempt only: the next attempt registers.
+		System.Net.HttpListener flaky = new System.Net.HttpListener();
+		flaky.Prefixes.Add("http://+:80/flaky/");
+		flaky.Start();
+		int calls = 0;
+		System.Threading.ThreadPool.QueueUserWorkItem(_ =>
+		{
+			while (flaky.IsListening)
+			{
+				try
+				{
+					System.Net.HttpListenerContext context = flaky.GetContext();
+					context.Response.StatusCode = ++calls == 1 ? 503 : 200;
+					context.Response.Close();
+				}
+				catch (Exception) { }
+			}
+		});
+		App.State(0);
+		RegistryValues.BaseRegistrationUrl = "http://registration.example/flaky/?";
+		try
+		{
+			App.Run(App.Main,
+				form => App.Register(form, ProductUseValues.Personal, "Ann", "Lee", "ann@example.com"),
+				form => App.Status(form) == "Registration Successful" && App.Click(form, "m_cancelButton"));
+		}
+		finally { RegistryValues.BaseRegistrationUrl = App.RegistrationUrl; flaky.Close(); }
+		Assert.Equal(2, calls);
 	}
 
 	[Fact]
@@ -120,6 +150,17 @@ public class RegistrationNetworkTests
 			});
 		Assert.Equal(recorded, App.Recorded().Length);
 		Assert.Equal(0, RegistryValues.RegistrationStatus);
+
+		// The cancelled engine still reports its end, once, as a failure.
+		WebRegistrationEngine engine = new WebRegistrationEngine(new RegistrationData("Lee", "Ann", "ann@example.com", 1, ProductUseValues.Personal));
+		int completed = 0;
+		engine.RegistrationCompleted += args => { if (!args.Success) completed++; };
+		engine.RegisterUserData();
+		System.Threading.Thread.Sleep(500);
+		engine.CancelRegistration();
+		System.Threading.Thread.Sleep(1000);
+		Assert.Equal(1, completed);
+		Assert.False(engine.IsRegistering);
 	}
 
 	[Fact]
@@ -151,6 +192,20 @@ public class RegistrationNetworkTests
 		}
 		finally { if (!App.Server.IsListening) App.StartServer(); }
 		Assert.Equal(0, RegistryValues.RegistrationStatus);
+	}
+
+	[Fact]
+	public void MonitorReportsNoChangeWhileTheConnectionStaysAndStopsWhenAsked()
+	{
+		InternetConnectionMonitor monitor = new InternetConnectionMonitor();
+		int changes = 0;
+		monitor.InternetAvailablityChanged += args => changes++;
+		Assert.True(monitor.StartMonitoring());
+		System.Threading.Thread.Sleep(2000);
+		Assert.True(monitor.Avaliable);
+		Assert.Equal(0, changes);
+		Assert.True(monitor.StopMonitoring());
+		Assert.False(monitor.Monitoring);
 	}
 
 	[Fact]

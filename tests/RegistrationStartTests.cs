@@ -50,8 +50,16 @@ public class RegistrationStartTests
 				Assert.Equal("Exit", App.Field<Button>(form, "m_cancelButton").Text);
 				return App.Click(form, "m_cancelButton");
 			}));
+
+			// Another of the hosts it tries resolves: the Internet is there, the form shows.
+			File.AppendAllText("/etc/hosts", "127.0.0.1 www.ibm.com\n");
+			App.Run(App.Main, form => App.Field<Button>(form, "m_actionButton").Visible && App.Click(form, "m_cancelButton"));
 		}
-		finally { App.Online(true); }
+		finally
+		{
+			File.WriteAllLines("/etc/hosts", File.ReadAllLines("/etc/hosts").Where(l => !l.Contains("www.ibm.com")).ToArray());
+			App.Online(true);
+		}
 	}
 
 	[Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using ApplicationLogger;
 using RendavanRegistration;
@@ -56,8 +55,21 @@ public class RulesTests
 			new[] { loaded.LastName, loaded.FirstName, loaded.EmailAddress, loaded.CompanyName });
 		Assert.Equal(RegistrationData.ProductUse.ProductUseBusiness, loaded.Use);
 
+		// A field that does not decrypt: the data stays as it was and the call says so.
+		RegistrationData damaged = RegistrationDataSerializer.Deserialize(file);
+		string lastName = damaged.LastName;
+		damaged.EmailAddress = "damaged";
+		Assert.False(damaged.DecryptUserData(key));
+		Assert.Equal(lastName, damaged.LastName);
+
 		using (Stream stream = File.Create(file))
 			new BinaryFormatter().Serialize(stream, new Version(1, 0));
-		Assert.Throws<SerializationException>(() => RegistrationDataSerializer.Deserialize(file));
+		Assert.Null(RegistrationDataSerializer.Deserialize(file));
+	}
+
+	[Fact]
+	public void SplitFindsADelimiterOfSeveralCharactersAnywhere()
+	{
+		Assert.Equal(new[] { "a", "bc", "d" }, StringTools.Split("a::bc::d", "::"));
 	}
 }

@@ -45,7 +45,7 @@ public class SaveAndPrintTests
 				return App.Click(form, "m_actionButton");
 			},
 			form => App.Status(form) == "Registration Successful" && App.Click(form, "m_cancelButton"));
-		Assert.StartsWith("FName=Ann&LName=Smith&EmailName=ann@example.com&CompanyName=Acme&", App.Recorded().Last());
+		Assert.StartsWith("FName=Ann&LName=Smith&EmailName=ann%40example.com&CompanyName=Acme&", App.Recorded().Last());
 		Assert.False(File.Exists(saved));
 		Assert.False(File.Exists(shortcut));
 	}

@@ -112,6 +112,7 @@ namespace RendavanRegistration
 			{
 				m_inetMonitorThread = null;
 				m_monitoring = false;
+				m_isMonitoring = false;
 			}
 			return status;
 		}
@@ -141,6 +142,7 @@ namespace RendavanRegistration
 		{
 			m_monitoring = true;
 			InternetAvailableEventArgs args = new InternetAvailableEventArgs();
+			args.Available = m_isInternetAvaliable;
 
 			try
 			{
@@ -237,6 +239,7 @@ namespace RendavanRegistration
 					{
 						status =  true; 
 					}
+					webResponse.Close();
 				
 				} 
 				catch 

@@ -637,6 +637,13 @@ namespace RendavanRegistration
 				value = null;
 
 			}
+			finally
+			{
+				if(regKey != null)
+				{
+					regKey.Close();
+				}
+			}
 
 			return(value);
 		}
@@ -662,6 +669,13 @@ namespace RendavanRegistration
 			{
 				value = -1;
 
+			}
+			finally
+			{
+				if(regKey != null)
+				{
+					regKey.Close();
+				}
 			}
 
 			return(value);

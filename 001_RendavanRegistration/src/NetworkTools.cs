@@ -73,10 +73,10 @@ namespace RendavanRegistration
 			// Default the status to unavaliable
 			bool status = false;
 
-			try 
-			{ 
-				foreach (string host in hostArray)
-				{
+			foreach (string host in hostArray)
+			{
+				try 
+				{ 
 					IPHostEntry hostInfo = Dns.GetHostByName(host);
 					if(hostInfo.AddressList != null && 
 						hostInfo.AddressList.Length > 0)
@@ -84,18 +84,18 @@ namespace RendavanRegistration
 						status = true;
 						break;
 					}
-				}
-			} 
-			catch(Exception e) 
-			{ 
-				ApplicationLogger.Logger.LogExceptionBadMsg(
-					RegistryValues.LogFilePath,
-					"NetworkTools.cs",
-					"IsInternetAvailable",
-					"Source = " + e.TargetSite + " Message = " + e.Message);
+				} 
+				catch(Exception e) 
+				{ 
+					ApplicationLogger.Logger.LogExceptionBadMsg(
+						RegistryValues.LogFilePath,
+						"NetworkTools.cs",
+						"IsInternetAvailable",
+						"Source = " + e.TargetSite + " Message = " + e.Message);
 
-				status = false; 
-			} 
+					status = false; 
+				} 
+			}
 
 			return status;
 		}

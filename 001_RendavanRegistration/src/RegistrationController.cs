@@ -221,6 +221,7 @@ namespace RendavanRegistration
                     Logger.LogInformationMsg(RegistryValues.LogFilePath, CURRENT_FILE, RC_RUN_DELIVER_COUPON_METHOD, "Current registration thread running");
                     m_registrationAttempted = false;
                     Logger.LogInformationMsg(RegistryValues.LogFilePath, CURRENT_FILE, RC_RUN_DELIVER_COUPON_METHOD, "Canceling registration thread");
+                    m_regEngine.RegistrationCompleted -= m_regEngine_RegistrationCompleted;
                     m_regEngine.CancelRegistration();
                 }
                 else
@@ -279,6 +280,7 @@ namespace RendavanRegistration
                 {
                     Logger.LogInformationMsg(RegistryValues.LogFilePath, CURRENT_FILE, RC_REG_SAVE_COUPON_METHOD, "Save Coupon File Dialog canceled");
                 }
+                sd.Dispose();
             }
             catch (Exception exp)
             {

@@ -289,6 +289,7 @@ namespace RendavanRegistration
 					m_firstName = cipherData[1];
 					m_emailAddress = cipherData[2];
 					m_companyName = cipherData[3];
+					retval = false;
 					m_isUserDataEncrypted = true;
 			}
 			return retval;

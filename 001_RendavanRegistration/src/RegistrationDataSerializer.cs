@@ -29,10 +29,12 @@ namespace RendavanRegistration
 						File.Delete(regDataFilePath);
 					}
 
-					Stream stream = File.Open(regDataFilePath, FileMode.Create);
-					BinaryFormatter bformatter = new BinaryFormatter();				
-					bformatter.Serialize(stream, (Object)regData);
-					stream.Close();
+					using (Stream stream = File.Open(regDataFilePath, FileMode.Create))
+					{
+						BinaryFormatter bformatter = new BinaryFormatter();				
+						bformatter.Serialize(stream, (Object)regData);
+						stream.Close();
+					}
 					Logger.LogNotificationMsg(RegistryValues.LogFilePath,
 						"RegistrationDataSerializer",
 						"Serialize(string regDataFilePath, RegistrationData regData)",
@@ -62,16 +64,18 @@ namespace RendavanRegistration
 				{
 					if(File.Exists(regDataFilePath))
 					{
-						Stream stream = File.Open(regDataFilePath, FileMode.Open);
-						BinaryFormatter bformatter = new BinaryFormatter();
-						bformatter.Binder = new RegistrationDataBinder();
-						regData	= (RegistrationData)bformatter.Deserialize(stream);
-						stream.Close();
+						using (Stream stream = File.Open(regDataFilePath, FileMode.Open))
+						{
+							BinaryFormatter bformatter = new BinaryFormatter();
+							bformatter.Binder = new RegistrationDataBinder();
+							regData	= (RegistrationData)bformatter.Deserialize(stream);
+							stream.Close();
+						}
 					}
 				}
 
 			}
-			catch (IOException ioe)
+			catch (Exception ioe)
 			{
 				Logger.LogExceptionBadMsg(RegistryValues.LogFilePath,
 					"RegistrationDataSerializer",

@@ -1057,6 +1057,7 @@ namespace RendavanRegistration
 			infoForm.StartPosition = FormStartPosition.CenterParent;			
 			// Shown modally; the registration form does not respond until it is closed.
 			infoForm.ShowDialog();
+			infoForm.Dispose();
 			}
 
 		}

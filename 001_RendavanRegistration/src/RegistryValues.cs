@@ -99,7 +99,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "RegistrationStatus:GET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
 
@@ -113,7 +113,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "RegistrationStatus:SET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
             }
@@ -153,7 +153,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "ECouponDownloadStatus:GET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
 
@@ -167,7 +167,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "ECouponDownloadStatus:SET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
             }
@@ -207,7 +207,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "NeverRegisterStatus:GET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
 
@@ -221,7 +221,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "NeverRegisterStatus:SET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
             }
@@ -260,7 +260,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "ECouponDeliveryStatus:GET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
 
@@ -274,7 +274,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "ECouponDeliveryStatus:SET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
             }
@@ -309,7 +309,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "LogFilePath:GET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
 
@@ -323,7 +323,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "LogFilePath:SET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
             }
@@ -363,7 +363,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "BaseRegistrationUrl:GET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
 
@@ -377,7 +377,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "BaseRegistrationUrl:SET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
             }
@@ -418,7 +418,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "eCouponFileUrl:GET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
 
@@ -432,7 +432,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "eCouponFileUrl:SET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
             }
@@ -467,7 +467,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "SavedUserRegistrationDataPath:GET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
 
@@ -481,7 +481,7 @@ namespace RendavanRegistration
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_appLogFileValueName, "RegistryValues.cs",
+                    Logger.LogExceptionBadMsg(System.Environment.CurrentDirectory + "\\" + m_defaultAppLogFileName, "RegistryValues.cs",
                     "SavedUserRegistrationDataPath:SET", "Source = " + ex.TargetSite + ", Message = " + ex.Message);
                 }
             }
@@ -514,6 +514,7 @@ namespace RendavanRegistration
                     evritraRegistrationKey.SetValue(valueName, defaultValue);
                     regValue = evritraRegistrationKey.GetValue(valueName);
                 }
+                evritraRegistrationKey.Close();
             }
 
             return regValue;
@@ -535,6 +536,7 @@ namespace RendavanRegistration
 
             // After we have ensured that the subkey exists, we can add value to it.
             evritraRegistrationKey.SetValue(valueName, value);
+            evritraRegistrationKey.Close();
             setValue = true;
             
             return setValue;

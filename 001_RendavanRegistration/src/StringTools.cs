@@ -42,22 +42,23 @@ namespace RendavanRegistration
                 string word = null;
                 try
                 {
-                    for (int ii = 0; ii < target.Length; ii += delim.Length)
+                    for (int ii = 0; ii < target.Length; ii++)
                     {
                         index = ii;
                         if (target.Length <= index)
                         {
                             index = target.Length;
                         }
-                        tempLetter = target.Substring(index, delim.Length);
+                        tempLetter = target.Substring(index, Math.Min(delim.Length, target.Length - index));
                         if (!tempLetter.Equals(delim))
                         {
-                            word += tempLetter;
+                            word += target[index];
                         }
                         else
                         {
                             list.Add(word);
                             word = null;
+                            ii += delim.Length - 1;
                         }
                     }
                 }

@@ -120,11 +120,6 @@ namespace RendavanRegistration
 
                     Logger.LogNotificationMsg(RegistryValues.LogFilePath, "WebRegistrationEngine", "RegisterUserData", "RegistrationUrl = " + postDataUrl);
 
-					// The single request object is reused for every attempt in the loop below.
-					requestOne = (HttpWebRequest)WebRequest.Create(postDataUrl);
-
-					requestOne.Headers.Add("Accept-charset","utf-8");
-
                     Logger.LogNotificationMsg(RegistryValues.LogFilePath, "WebRegistrationEngine", "RegisterUserData", "POSTING Registration Data");
                     // Stops at the first OK response; at most three attempts are made.
                     for (int i = 0; i < MAX_REGISTRATION_ATTEMPTS && !registrationSuccess; i++)
@@ -132,6 +127,12 @@ namespace RendavanRegistration
                         Logger.LogNotificationMsg(RegistryValues.LogFilePath, "WebRegistrationEngine", "RegisterUserData", "Executing Attempt " + (i + 1) + " of " + MAX_REGISTRATION_ATTEMPTS + " registration attepmts.");
                         try
                         {
+                            // Each attempt sends a request object of its own: a request that has
+                            // failed gives the same failure again.
+                            requestOne = (HttpWebRequest)WebRequest.Create(postDataUrl);
+
+                            requestOne.Headers.Add("Accept-charset","utf-8");
+
                             // Non-success HTTP statuses normally surface as WebException, which is
                             // caught below, so the loop moves on to the next attempt.
                             responseOne = (HttpWebResponse)requestOne.GetResponse();
@@ -146,20 +147,20 @@ namespace RendavanRegistration
                             {
                                 Logger.LogNotificationMsg(RegistryValues.LogFilePath, "WebRegistrationEngine", "RegisterUserData", "Registration Attempt " + (i + 1) + " of " + MAX_REGISTRATION_ATTEMPTS + " Failed.");
 
-                                // If there are more registration attempts to be made, log a wait message.
-                                if (i < MAX_REGISTRATION_ATTEMPTS)
+                                // If there are more registration attempts to be made, wait five seconds.
+                                if (i < MAX_REGISTRATION_ATTEMPTS - 1)
                                 {
                                     Logger.LogNotificationMsg(RegistryValues.LogFilePath, "WebRegistrationEngine", "RegisterUserData", "Waiting 5 seconds before next attempt");
+                                    System.Threading.Thread.Sleep(5000);
                                 }
-
-                                // SpinWait(2) spins only a few iterations; it does not give the
-                                // five-second pause the log message describes.
-                                System.Threading.Thread.SpinWait(2);
                             }
+                            responseOne.Close();
                         }
                         catch (WebException e)
                         {
                             // Swallowed so the loop can continue with the remaining attempts.
+                            if (e.Response != null)
+                                e.Response.Close();
                             Logger.LogExceptionBadMsg(RegistryValues.LogFilePath, "WebRegistrationEngine", "RegisterUserData", "An excetion occured tyring to register. Checking for more registration attempts. Exception = " + e.Message);
                         }
                         catch (Exception e)
@@ -178,6 +179,7 @@ namespace RendavanRegistration
             catch (System.Threading.ThreadAbortException te)
             {
                 Logger.LogExceptionBadMsg(RegistryValues.LogFilePath, "WebRegistrationEngine", "RegisterUserData", "Registration Thread Aborted." + te.Message);
+                System.Threading.Thread.ResetAbort();
             }
             catch (Exception e)
             {
@@ -211,12 +213,12 @@ namespace RendavanRegistration
 
                     if (retUrl != null)
                     {
-                        // Values are appended unescaped, so characters such as '&' or spaces in
-                        // names or the email change the query as the server parses it.
-                        postData += "FName=" + m_regData.FirstName
-                            + "&LName=" + m_regData.LastName
-                            + "&EmailName=" + m_regData.EmailAddress
-                            + "&CompanyName=" + m_regData.CompanyName
+                        // The values the user typed are escaped, so characters such as '&' or
+                        // spaces in names or the email stay in their own field.
+                        postData += "FName=" + WebUtility.UrlEncode(m_regData.FirstName)
+                            + "&LName=" + WebUtility.UrlEncode(m_regData.LastName)
+                            + "&EmailName=" + WebUtility.UrlEncode(m_regData.EmailAddress)
+                            + "&CompanyName=" + WebUtility.UrlEncode(m_regData.CompanyName)
                             + "&Model=" + MachineInfo.GetMachineMTM()
                             + "&Serial=" + MachineInfo.GetMachineSerialNumber()
                             + "&RegisterDate=" + DateEntry.getDate()
@@ -236,9 +238,7 @@ namespace RendavanRegistration
             {
                 Logger.LogExceptionBadMsg(RegistryValues.LogFilePath, "WebRegistrationEngine.cs", "getRegistrationUrl", "Source = " + e.TargetSite + " " + e.Message);
             }
-            // Concatenating two nulls gives an empty string, not null, so the null check in
-            // Register does not catch a missing URL.
-            return retUrl + postData;
+            return postData == null ? null : retUrl + postData;
         }
 	}
 }

@@ -1,6 +1,6 @@
 // STAND-IN for the maker's web servers, which can't be had here: one HttpListener on port 80 of
 // this machine. "/" answers 200 (the connection monitor's check); the registration path records
-// each registration's query (a line in the record file and on the console) and answers 200;
+// each registration's query as sent (a line in the record file and on the console) and answers 200;
 // the eCoupon path serves the files of a folder with their Content-Length; anything else is 404.
 // Host names and registry settings point the program here (stubs/start-registration.sh).
 using System;
@@ -57,7 +57,7 @@ public class RegistrationServer
 		}
 		else if (path == RegistrationPath)
 		{
-			string query = Uri.UnescapeDataString(context.Request.Url.Query.TrimStart('?'));
+			string query = context.Request.Url.Query.TrimStart('?');
 			lock (m_recordLock)
 				File.AppendAllText(recordFile, query + Environment.NewLine);
 			Console.WriteLine("Registration: " + query);
