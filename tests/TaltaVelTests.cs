@@ -36,6 +36,7 @@ public class TaltaVelTests
 
 		Assert.Equal(new[] { "GaltaNo", "Operating System" }, tables.Select(t => (string)t.Attribute("name")));
 		Assert.Equal("GALTANO", (string)tables[0].Parent.Attribute("name"));
+		Assert.Equal(new[] { "7", "9" }, tables.Select(t => (string)t.Attribute("cols")));
 		Assert.Equal("Unknown", value(tables[0], "Computer Name"));
 		Assert.Equal("STR", (string)tables[0].Descendants("Value").First().Attribute("type"));
 		Assert.Equal("Evritra", value(tables[0], "System Vendor"));

@@ -211,9 +211,9 @@
          */
 
         helper.CreateTable("Operating System");
-        // The table is declared with 8 columns. Each Win32_OperatingSystem instance inserts nine
+        // The table is declared with 9 columns: each Win32_OperatingSystem instance inserts nine
         // values into the single row opened below.
-        helper.InsertCols(8);
+        helper.InsertCols(9);
 
         /*
          * Create OS Version Row
@@ -413,12 +413,10 @@
               if (osver.Version.Major == 4 && osver.Version.Minor == 10)
               {
                 // A CSDVersion whose second character is 'A' or 'B' adds "SE", e.g. "98SE".
-                // ServicePack is dereferenced here, so a null CSDVersion on this path throws and
-                // Execute returns 1.
                 prod = "98";
 
                 /* Check for Second Edition */
-                if (ServicePack.Length >= 2)
+                if (ServicePack != null && ServicePack.Length >= 2)
                 {
                   if (ServicePack[1] == 'A' || ServicePack[1] == 'B')
                   {
@@ -476,11 +474,11 @@
               }
 
               // Only the minor number is tested inside this branch, so every major of 6 or above
-              // is classified by minor alone.
+              // is classified by minor alone, but for Vista, which is 6.0 only.
               if (osver.Version.Major >= 6 )
               {
                 /* Vista Checks */
-                if (osver.Version.Minor == 0)
+                if (osver.Version.Major == 6 && osver.Version.Minor == 0)
                 {
                   try
                   {
@@ -752,10 +750,10 @@
 
         return 0;
       }
-      static void Main(string[] args)
+      static int Main(string[] args)
       {
-        // The return code is discarded, so the process exit code does not reflect a failure.
-        Execute("test.xml");
+        // The return code is the process exit code, so a failure is not reported as success.
+        return Execute("test.xml");
       }
     }
   }
