@@ -95,8 +95,11 @@ namespace Telrevex.Helpcenter.Quest
 		{
 			// Progress stops rising at 96, where the timer closes itself; only a parsed reply or a
 			// failure sets it to 100.
-			if (progress <=95)
-				progress++;
+			// The step is written only if progress has not changed meanwhile, so it cannot
+			// overwrite the 100 that the request thread sets.
+			int current = progress;
+			if (current <=95)
+				System.Threading.Interlocked.CompareExchange(ref progress, current + 1, current);
 			else
 				aTimer.Close();
 		}
@@ -262,8 +265,15 @@ namespace Telrevex.Helpcenter.Quest
 						logger.Log(Level.Info,"MTM not found new MT to try is: " + mtm);
 						FlagMTM=true;
 						// The retry downloads again and parses through a nested call to this
-						// method.
-						ConnectToQuest();
+						// method; the flag is cleared however it ends, for the next query.
+						try
+						{
+							ConnectToQuest();
+						}
+						finally
+						{
+							FlagMTM=false;
+						}
 					}
 					else
 					{
@@ -315,6 +325,10 @@ namespace Telrevex.Helpcenter.Quest
 					// Throws FormatException if the retry-after value is not numeric.
 					e.Time = Convert.ToInt32(retryAfter);
 					throw e;
+				}
+				else
+				{
+					throw new UnknownException("SOAP-" + nodename + ": " + faultMessage);
 				}
 			}
 		}
