@@ -9,8 +9,8 @@
 # ~/.rendavan). Under Xvfb when there is no display.
 set -e
 root="$(cd "$(dirname "$0")/.." && pwd)"
-app="$root/001_RendavanRegistration/bin/Debug/net48"
-[ -f "$app/RendavanRegistration.exe" ] || dotnet build "$root/001_RendavanRegistration/RendavanRegistration.csproj" >/dev/null
+app="$root/RendavanRegistration/bin/Debug/net48"
+[ -f "$app/RendavanRegistration.exe" ] || dotnet build "$root/RendavanRegistration/RendavanRegistration.csproj" >/dev/null
 runtime="$HOME/.rendavan/bin/RendavanRegistration"
 if [ ! -x "$runtime" ]; then
   mkdir -p "$(dirname "$runtime")"
