@@ -363,7 +363,7 @@ namespace RendavanRegistration
                 {
                     Logger.LogInformationMsg(RegistryValues.LogFilePath, CURRENT_FILE, 
                         RC_ENGIN_REG_COMPLETED_METHOD, "Registration successfully completed. Setting RegStatus Registry Value to 1");
-                    RegistryValues.RegistrationStatus = 1;
+                    RegistryValues.RegistrationStatus = (int)RegistryValues.RegistrationStatusValues.Registered;
                     Logger.LogInformationMsg(RegistryValues.LogFilePath, CURRENT_FILE, RC_ENGIN_REG_COMPLETED_METHOD, 
                         "Checking for save registration data file " + RegistryValues.SavedUserRegistrationDataPath);
                     if (File.Exists(RegistryValues.SavedUserRegistrationDataPath) == true)
@@ -432,7 +432,7 @@ namespace RendavanRegistration
                     m_eCouponFileDownloader = new HttpFileDownloader(RegistryValues.eCouponFileUrl, GlobalValues.eCouponFilePath);
                     m_eCouponFileDownloader.FileDownloaded += new HttpFileDownloadCompltedDelegate(m_eCouponFileDownloader_FileDownloaded);
                     m_eCouponFileDownloader.DownloadFile();
-                    RegistryValues.ECouponDownloadStatus = 1;
+                    RegistryValues.ECouponDownloadStatus = (int)RegistryValues.ECouponFileDownloadStatusValues.Downloaded;
                 }
             }
             catch (Exception exp)
@@ -460,7 +460,7 @@ namespace RendavanRegistration
                     ECouponFileReader eCouponReader = new ECouponFileReader(args.FileDownloadPath);
                     if (eCouponReader.LoadECoupon(m_eCoupon) == true)
                     {
-                        RegistryValues.ECouponDeliveryStatus = 1;
+                        RegistryValues.ECouponDeliveryStatus = (int)RegistryValues.ECouponDeliveredStatus.Delivered;
                         m_regForm.NotifyRegistrationSuccessfull(m_eCoupon);
                         removeDesktopShortcutToRegApp();
                         success = true;
@@ -475,7 +475,7 @@ namespace RendavanRegistration
                 {
                     Logger.LogInformationMsg(RegistryValues.LogFilePath, CURRENT_FILE,
                     RC_ECOUPON_FILE_DOWLOADER_FILE_DOWNLOADED_METHOD, "an error occured attempting to load eCoupon file");
-                    RegistryValues.ECouponDeliveryStatus = 0;
+                    RegistryValues.ECouponDeliveryStatus = (int)RegistryValues.ECouponDeliveredStatus.NotDelivered;
                     m_regForm.NotifyECouponError();
                     createDesktopShortcutToRegApp();
                 }
@@ -593,7 +593,7 @@ namespace RendavanRegistration
             {
                 Logger.LogInformationMsg(RegistryValues.LogFilePath, CURRENT_FILE, RC_REG_FORM_NEVER_REGISTER_METHOD,
                     "Setting NeverRegister value to 1.");
-                RegistryValues.NeverRegisterStatus = 1;
+                RegistryValues.NeverRegisterStatus = (int)RegistryValues.NeverRegisterValues.NeverRegister;
                 if (m_regForm != null)
                 {
                     m_regForm.Close();
@@ -776,7 +776,7 @@ namespace RendavanRegistration
                         {
                             m_regForm.ShowNotifyByEmailCheckBox = false;
                         }
-                        else if (RegistryValues.RegistrationStatus == 0)
+                        else if (RegistryValues.RegistrationStatus == (int)RegistryValues.RegistrationStatusValues.UnRegistered)
                         {
                             m_regForm.ShowNotifyByEmailCheckBox = true;
                         }

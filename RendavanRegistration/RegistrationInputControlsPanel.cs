@@ -82,20 +82,20 @@ namespace RendavanRegistration
             m_productUseComboBox.Location = m_productUseComboBoxLocation;
 
             // Item order is a contract. ProductUse casts SelectedIndex directly to
-            // ProductUseValues, and the selection handler and validateFormData test the raw
-            // indexes 0 to 3, so inserting or reordering items shifts every meaning.
+            // ProductUseValues, and the selection handler and validateFormData compare the index
+            // with its values, so inserting or reordering items shifts every meaning.
             this.m_productUseComboBox.Items.Add(m_resourceManager.GetString("IDS_SELECT_ONE"));
             this.m_productUseComboBox.Items.Add(m_resourceManager.GetString("IDS_PERSONAL"));
             this.m_productUseComboBox.Items.Add("Business");
-            // The government entry exists only when the UI culture's language is English, so index
-            // 3 can be selected only then.
+            // The government entry exists only when the UI culture's language is English, so
+            // USGovernment can be selected only then.
             if (System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "en")
             {
                 this.m_productUseComboBox.Items.Add("U.S Government");
             }
             // The initial selection is made before the handler is attached, so building the panel
             // raises no ProductUseSelectionChanged notification.
-            this.m_productUseComboBox.SelectedIndex = 0;
+            this.m_productUseComboBox.SelectedIndex = (int)ProductUseValues.SelectOne;
             this.m_productUseComboBox.SelectedIndexChanged += new System.EventHandler(this.m_productUseComboBox_SelectedIndexChanged);
 
             
@@ -211,14 +211,14 @@ namespace RendavanRegistration
         /// </summary>
         private void m_productUseComboBox_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            if (this.m_productUseComboBox.SelectedIndex == 0)
+            if (this.m_productUseComboBox.SelectedIndex == (int)ProductUseValues.SelectOne)
             {
                 this.m_usGovNoticeLabel.Visible = false;
                 m_productUseSelectionChanged(false);
                 showAllUserInputControls(false);
             }
 
-            else if (this.m_productUseComboBox.SelectedIndex == 1)
+            else if (this.m_productUseComboBox.SelectedIndex == (int)ProductUseValues.Personal)
             {
                 this.m_usGovNoticeLabel.Visible = false;
                 m_productUseSelectionChanged(true);
@@ -227,13 +227,13 @@ namespace RendavanRegistration
                 showAllUserInputControls(false);      
                 showPersonalUserInputControls(true);
             }
-            else if (this.m_productUseComboBox.SelectedIndex == 2)
+            else if (this.m_productUseComboBox.SelectedIndex == (int)ProductUseValues.Business)
             {
                 this.m_usGovNoticeLabel.Visible = false;
                 m_productUseSelectionChanged(true);
                 showAllUserInputControls(true);
             }
-            else if (this.m_productUseComboBox.SelectedIndex == 3)
+            else if (this.m_productUseComboBox.SelectedIndex == (int)ProductUseValues.USGovernment)
             {
                 // Government use shows no input fields, only the notice text.
                 m_productUseSelectionChanged(false);
@@ -353,7 +353,7 @@ namespace RendavanRegistration
         {
             bool validFormData = false;
 
-            if (this.m_productUseComboBox.SelectedIndex == 2)
+            if (this.m_productUseComboBox.SelectedIndex == (int)ProductUseValues.Business)
             {
                 validFormData = validateFormForBusinessUse();
                 

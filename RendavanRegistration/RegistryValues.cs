@@ -66,8 +66,8 @@ namespace RendavanRegistration
         #region Properties
 
         /// <summary>
-        /// 0 - RegStatusValues.UnRegistered
-        /// 1 - RegStatusValues.Registered
+        /// 0 - RegistrationStatusValues.UnRegistered
+        /// 1 - RegistrationStatusValues.Registered
         /// </summary>
         public static int RegistrationStatus
         {
@@ -120,8 +120,8 @@ namespace RendavanRegistration
         }
 
         /// <summary>
-        /// 0 - ECouponFileDownloaded.NotDownloaded
-        /// 1 - ECouponFileDownloaded.Downloaded
+        /// 0 - ECouponFileDownloadStatusValues.NotDownloaded
+        /// 1 - ECouponFileDownloadStatusValues.Downloaded
         /// </summary>
         public static int ECouponDownloadStatus
         {

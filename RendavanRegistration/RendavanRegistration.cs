@@ -31,13 +31,13 @@ namespace RendavanRegistration
             {
                 Logger.LogInformationMsg(RegistryValues.LogFilePath,
                  "RendavanRegistration.cs", "Main", "Checking Never Register Status");
-                if (RegistryValues.NeverRegisterStatus == 0)
+                if (RegistryValues.NeverRegisterStatus == (int)RegistryValues.NeverRegisterValues.Register)
                 {
                     Logger.LogInformationMsg(RegistryValues.LogFilePath,
                      "RendavanRegistration.cs", "Main", "Never Register Status set to 0, continuing with registration sequence");
                     Logger.LogInformationMsg(RegistryValues.LogFilePath,
                      "RendavanRegistration.cs", "Main", "Checking Registration Status");
-                    if (RegistryValues.RegistrationStatus == 0)
+                    if (RegistryValues.RegistrationStatus == (int)RegistryValues.RegistrationStatusValues.UnRegistered)
                     {
                         Logger.LogInformationMsg(RegistryValues.LogFilePath,
                          "RendavanRegistration.cs", "Main", "Registration has not yet occured. Starting Application");
@@ -50,9 +50,9 @@ namespace RendavanRegistration
                         Logger.LogInformationMsg(RegistryValues.LogFilePath,
                          "RendavanRegistration.cs", "Main", "Rendavan Registration application exiting");
                     }
-                    else if (RegistryValues.RegistrationStatus == 1 &&
-                             RegistryValues.ECouponDownloadStatus == 1 &&
-                             RegistryValues.ECouponDeliveryStatus == 0)
+                    else if (RegistryValues.RegistrationStatus == (int)RegistryValues.RegistrationStatusValues.Registered &&
+                             RegistryValues.ECouponDownloadStatus == (int)RegistryValues.ECouponFileDownloadStatusValues.Downloaded &&
+                             RegistryValues.ECouponDeliveryStatus == (int)RegistryValues.ECouponDeliveredStatus.NotDelivered)
                     {
                         Logger.LogNotificationMsg(RegistryValues.LogFilePath,
                          "RendavanRegistration.cs", "Main", "Registration has successfully occured. An eCoupon was offered at time" +
