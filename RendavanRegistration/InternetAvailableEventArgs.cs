@@ -8,10 +8,10 @@ namespace RendavanRegistration
 		private bool m_isAvailable = false;
 		private bool m_changingAvailableStatus = false;
 
-		public InternetAvailableEventArgs(bool isAvailable,bool m_changingStatus)
+		public InternetAvailableEventArgs(bool isAvailable,bool changingStatus)
 		{
 			m_isAvailable = isAvailable;
-			m_changingAvailableStatus = m_changingStatus;
+			m_changingAvailableStatus = changingStatus;
 		}
 		
 		/// <summary>

@@ -20,7 +20,7 @@ namespace RendavanRegistration
         /// Backing field for RegistrationCompleted; it is read on the worker thread when the cycle
         /// ends.
         /// </summary>
-        private RegistrationCompletedDelegate m = null;
+        private RegistrationCompletedDelegate m_registrationCompleted = null;
         public event RegistrationCompletedDelegate RegistrationCompleted
         {
             // Synchronized locks on this instance, so subscribers can be added or removed from any
@@ -28,12 +28,12 @@ namespace RendavanRegistration
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                m += value;
+                m_registrationCompleted += value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                m -= value;
+                m_registrationCompleted -= value;
             }
         }
 
@@ -189,8 +189,8 @@ namespace RendavanRegistration
 
             // Raised on the worker thread, so Windows Forms handlers must marshal back to the UI
             // thread before touching controls.
-            if (m != null)
-                m(new RegistrationEventArgs(registrationSuccess));
+            if (m_registrationCompleted != null)
+                m_registrationCompleted(new RegistrationEventArgs(registrationSuccess));
 
             // Cleared only after handlers return, so IsRegistering stays true while they run.
             m_isRegistering = false;

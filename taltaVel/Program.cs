@@ -51,15 +51,15 @@
          * Model is System Model
          */
 
-        ManagementObjectSearcher seacherforcs = new
+        ManagementObjectSearcher searcher = new
           ManagementObjectSearcher("select * from Win32_ComputerSystem");
         // Every returned instance appends its values to the same open row. UserName keeps the
         // value from the last instance only.
-        foreach(ManagementObject objcs in seacherforcs.Get())
+        foreach(ManagementObject queryObj in searcher.Get())
         {
           // A null or empty property becomes "Unknown", so the report never receives an empty cell
           // from this block.
-          obj = objcs.Properties["Name"].Value;
+          obj = queryObj.Properties["Name"].Value;
           val = obj==null? "Unknown" : obj.ToString();
 
           if (val.Length ==0)
@@ -68,7 +68,7 @@
           }
           helper.InsertSTR("Computer Name", val);
 
-          obj = objcs.Properties["Manufacturer"].Value;
+          obj = queryObj.Properties["Manufacturer"].Value;
           val = obj==null? "Unknown" : obj.ToString();
 
           if (val.Length ==0)
@@ -77,7 +77,7 @@
           }
           helper.InsertASC("System Vendor", val);
 
-          obj = objcs.Properties["Model"].Value;
+          obj = queryObj.Properties["Model"].Value;
           val = obj==null? "Unknown" : obj.ToString();
 
           if (val != null && val.Length ==0)
@@ -90,7 +90,7 @@
           // A "Domain\User" value is reduced below to the part after the last backslash, e.g.
           // "CORP\jdoe" becomes "jdoe". A value without a backslash, including "Unknown", passes
           // through unchanged.
-          obj = objcs.Properties["UserName"].Value;
+          obj = queryObj.Properties["UserName"].Value;
           val = obj==null? "Unknown" : obj.ToString();
 
           if (val.Length ==0)
@@ -107,19 +107,19 @@
          * Get the system serial number of the box.
          */
 
-        seacherforcs = new
+        searcher = new
           ManagementObjectSearcher("select * from Win32_BIOS");
         // The BIOS values are appended to the same row as the computer system values.
-        foreach(ManagementObject objcs in seacherforcs.Get())
+        foreach(ManagementObject queryObj in searcher.Get())
         {
-          obj = objcs.Properties["SerialNumber"].Value;
+          obj = queryObj.Properties["SerialNumber"].Value;
           val = obj == null ? "Unknown" : obj.ToString();
 
           // Some systems report a serial made only of spaces. Stripping spaces catches that case,
           // while a real serial is still written with its spaces kept.
-          string space = val.Replace(" ","");
+          string noSpaces = val.Replace(" ","");
           //Problem with 'To String Cast' n some system serial is shown as blank(space)
-          if (space.Length == 0)
+          if (noSpaces.Length == 0)
           {
             val = "Unknown";
           }
@@ -131,25 +131,25 @@
 
           helper.InsertASC("System Serial Number", val);
 
-          obj = objcs.Properties["Caption"].Value;
+          obj = queryObj.Properties["Caption"].Value;
           val = obj==null? "Unknown" : obj.ToString();
 
           if(val.Length == 0)
           {
             val = "Unknown";
           }
-          Object objs = objcs.Properties["Version"].Value;
-          string ofs = objs==null? "Unknown" : objs.ToString();
+          Object versionObj = queryObj.Properties["Version"].Value;
+          string biosVersion = versionObj==null? "Unknown" : versionObj.ToString();
 
-          if(ofs.Length == 0)
+          if(biosVersion.Length == 0)
           {
-            ofs = "Unknown";
+            biosVersion = "Unknown";
           }
 
           // A generic caption carries no version, so the BIOS Version string is used in its place.
           if(val.Equals("Default System BIOS"))
           {
-            val = ofs;
+            val = biosVersion;
           }
           helper.InsertASC("BIOS Version", val);
         }
@@ -162,19 +162,19 @@
          * Get the UUID from Computer System Product class.
          */
 
-        seacherforcs = new
+        searcher = new
           ManagementObjectSearcher("select * from Win32_ComputerSystemProduct");
-        foreach(ManagementObject objcs in seacherforcs.Get())
+        foreach(ManagementObject queryObj in searcher.Get())
         {
-          obj = objcs.Properties["UUID"].Value;
+          obj = queryObj.Properties["UUID"].Value;
           val = obj==null? "Unknown" : obj.ToString();
           // Dashes are always removed, so a standard UUID is written as 32 hex characters. An
           // all-space value is reported as "Unknown".
           val = val.Replace("-","");
-          string vals = val.Replace(" ","");
+          string noSpaces = val.Replace(" ","");
 
           //Problem with 'To String Cast' n some uuid is shown as blank(space)
-          if (vals.Length == 0)
+          if (noSpaces.Length == 0)
           {
             val = "Unknown";
           }
@@ -207,7 +207,7 @@
         GetOperatingSystem()
       {
         /*
-         * Create GaltaNo Table
+         * Create Operating System Table
          */
 
         helper.CreateTable("Operating System");
@@ -234,16 +234,16 @@
         string cpu = "Unknown";
         // With several processors, the values of the last one enumerated are kept. A non-numeric
         // value would make UInt16.Parse throw, and Execute then returns 1.
-        foreach(ManagementObject objs in searcherforprocessor.Get())
+        foreach(ManagementObject queryObj in searcherforprocessor.Get())
         {
-          Object objss = objs.Properties["Architecture"].Value;
-          string value = objss==null? "0" : objss.ToString();
+          Object propertyValue = queryObj.Properties["Architecture"].Value;
+          string value = propertyValue==null? "0" : propertyValue.ToString();
           Architecture = UInt16.Parse(value);
-          objss = objs.Properties["AddressWidth"].Value;
-          value = objss==null? "0" : objss.ToString();
+          propertyValue = queryObj.Properties["AddressWidth"].Value;
+          value = propertyValue==null? "0" : propertyValue.ToString();
           AddressWidth = UInt16.Parse(value);
-          objss = objs.Properties["Description"].Value;
-          cpu = objss==null? "Unknown" : objss.ToString();
+          propertyValue = queryObj.Properties["Description"].Value;
+          cpu = propertyValue==null? "Unknown" : propertyValue.ToString();
 
         }
 
