@@ -247,9 +247,8 @@ namespace RendavanRegistration
 		{
 			if (m_copyCodeToClipBoardButton.Tag != null)
 			{
-				string eCode = (string)m_copyCodeToClipBoardButton.Tag;
 				// The second argument keeps the code on the clipboard after the application exits.
-				Clipboard.SetDataObject(eCode, true);
+				Clipboard.SetDataObject(m_copyCodeToClipBoardButton.Tag, true);
 			}
 		}
 

@@ -255,7 +255,6 @@ namespace RendavanRegistration
         {
             try
             {
-                String curDir = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 SaveFileDialog sd = new SaveFileDialog();
                 sd.Filter = "txt files (*.txt)|*.txt";
                 Logger.LogInformationMsg(RegistryValues.LogFilePath, CURRENT_FILE, RC_REG_SAVE_COUPON_METHOD, "Launching Save Coupon File Dialog");
@@ -544,7 +543,6 @@ namespace RendavanRegistration
             Boolean retVal = false;
             try
             {
-                String targetFile = Environment.CurrentDirectory + "\\RendavanRegistration.exe";
                 String curDir = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 
                 WshShell shell = new WshShellClass();

@@ -316,7 +316,7 @@ namespace RendavanRegistration
 
 				ICryptoTransform transform = provider.CreateEncryptor();
 
-				t = Encoding.UTF8.GetBytes(text);;
+				t = Encoding.UTF8.GetBytes(text);
 			
 				c = transform.TransformFinalBlock(t , 0 , t.Length);
 				provider.Clear();

@@ -32,7 +32,7 @@ namespace RendavanRegistration
 					using (Stream stream = File.Open(regDataFilePath, FileMode.Create))
 					{
 						BinaryFormatter bformatter = new BinaryFormatter();				
-						bformatter.Serialize(stream, (Object)regData);
+						bformatter.Serialize(stream, regData);
 						stream.Close();
 					}
 					Logger.LogNotificationMsg(RegistryValues.LogFilePath,

@@ -258,8 +258,7 @@ namespace RendavanRegistration
             {
                 return;
             }
-            TextBox t = (TextBox)sender;
-            if(t == m_companyNameTextBox)
+            if(sender == m_companyNameTextBox)
             {
                 return;
             }

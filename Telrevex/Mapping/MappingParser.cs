@@ -24,7 +24,6 @@ namespace Telrevex.Mapping {
 			get{ return languages; }
 		}
 		private void parse() {
-			XmlTextReader reader=new XmlTextReader(file);
 			XmlDataDocument doc=new XmlDataDocument();
 			// A null resolver keeps external resources from being fetched while loading.
 			doc.XmlResolver=null;
