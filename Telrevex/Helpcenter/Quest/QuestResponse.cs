@@ -196,27 +196,27 @@ namespace Telrevex.Helpcenter.Quest
 		/// </summary>
 		private string GetRequest()
 		{
-			string placeholder="";
-			placeholder +="<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:soapenc=\"http://schemas.xmlsoap.org/soap/encoding/\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">";
-			placeholder +="<soapenv:Header/>";
-			placeholder +="<soapenv:Body>";
-			placeholder +="<p869:getDescriptors xmlns:p869=\"http://www.vendor.example/xmlns/prod/pc/esupportda/binding/20041013\">";
-			placeholder +="<agent>";
-			placeholder +=clientLevel;
-			placeholder +="</agent>"+
+			string request="";
+			request +="<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:soapenc=\"http://schemas.xmlsoap.org/soap/encoding/\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">";
+			request +="<soapenv:Header/>";
+			request +="<soapenv:Body>";
+			request +="<p869:getDescriptors xmlns:p869=\"http://www.vendor.example/xmlns/prod/pc/esupportda/binding/20041013\">";
+			request +="<agent>";
+			request +=clientLevel;
+			request +="</agent>"+
 				"<queryValue>";
-			placeholder +=mtm;
-			placeholder +="</queryValue>"+
+			request +=mtm;
+			request +="</queryValue>"+
 				"<os>";
-			placeholder +=os;
-			placeholder +="</os>"+
+			request +=os;
+			request +="</os>"+
 				"<osLanguage>";
-			placeholder +=oslanguage;
-			placeholder +="</osLanguage>";
-			placeholder +="</p869:getDescriptors>";
-			placeholder +="</soapenv:Body>"+
+			request +=oslanguage;
+			request +="</osLanguage>";
+			request +="</p869:getDescriptors>";
+			request +="</soapenv:Body>"+
 				"</soapenv:Envelope>";
-			return placeholder;
+			return request;
 		}
 		
 		/// <summary>
@@ -391,13 +391,13 @@ namespace Telrevex.Helpcenter.Quest
 			if (logger.IsLoggeable(Level.Info))
 			{
 				logger.Log(Level.Info, "\r\n                           +--------------------+\r\n                           ? Descriptors List  ? \r\n                           +--------------------+\r\n");
-				string logger2="";
+				string descriptorsText="";
 				for (int count = 0; count < descriptors.Count; count++)
 				{
 					Descriptor descriptor = (Descriptor) descriptors.GetByIndex(count);
-					logger2+="\n-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-> " + (count + 1) + " <-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-\r\nFileName: " + descriptor.FileName + "\r\nFileDescription: " + descriptor.FileDescription + "\r\nVersion: " + descriptor.Version + ", ReleaseDate: " + descriptor.ReleaseDate + ", Size: " + descriptor.Size + "\r\nUrl: " + descriptor.Url + ", Mode: " + descriptor.Mode + "\r\n";
+					descriptorsText+="\n-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-> " + (count + 1) + " <-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-o-\r\nFileName: " + descriptor.FileName + "\r\nFileDescription: " + descriptor.FileDescription + "\r\nVersion: " + descriptor.Version + ", ReleaseDate: " + descriptor.ReleaseDate + ", Size: " + descriptor.Size + "\r\nUrl: " + descriptor.Url + ", Mode: " + descriptor.Mode + "\r\n";
 				}
-				logger.Log(Level.Info,logger2);	
+				logger.Log(Level.Info,descriptorsText);	
 			}
 		}
 	}
